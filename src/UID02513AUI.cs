@@ -87,9 +87,7 @@ namespace Ixlelin.UserPanel
 					_XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "ITEM_NO";
 
 					_UID02513AV.ZZPanels["UID02513A", "lookup"] = _UID02513AV.ZZLookup;
-					// This stores the lookup text under "column", unlike the other branches, which
-					// store the column name.
-					_UID02513AV.ZZPanels["UID02513A", "column"] = _UID02513AV.ZZLookup;
+					_UID02513AV.ZZPanels["UID02513A", "column"] = _UID02513AV.ZZWebOption;
 				}
 			} else if (cDefined_Code=="PICKUP") {
 				// Event options arrive as base64 'key=value' pairs joined by '|', the same

@@ -1,0 +1,9 @@
+-- Stand-in tables of the framework replacement in stubs/: document rights, data rights, user settings,
+-- field defaults and query definitions.
+CREATE TABLE IF NOT EXISTS DOC_RIGHTS (UID_CODE varchar, LOGON_ID varchar, RIGHT_CODE varchar, PRIMARY KEY (UID_CODE, LOGON_ID, RIGHT_CODE));
+CREATE TABLE IF NOT EXISTS DATA_RIGHTS (LOGON_ID varchar, TABLE_NAME varchar, SECURITY_CODE1 varchar, SECURITY_CODE2 varchar,
+	SECURITY_CODE3 varchar, SECURITY_CODE4 varchar, SECURITY_CODE5 varchar, SECURITY_CODE6 varchar, SECURITY_RIGHT integer,
+	PRIMARY KEY (LOGON_ID, TABLE_NAME));
+CREATE TABLE IF NOT EXISTS USER_SETTINGS (LOGON_ID varchar, NAME varchar, VALUE varchar, PRIMARY KEY (LOGON_ID, NAME));
+CREATE TABLE IF NOT EXISTS FIELD_DEFAULTS (UID_CODE varchar, FIELD_NAME varchar, VALUE varchar, PRIMARY KEY (UID_CODE, FIELD_NAME));
+CREATE TABLE IF NOT EXISTS QUERY_DEFS (QID varchar PRIMARY KEY, SQL_TEXT varchar);
