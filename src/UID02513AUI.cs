@@ -256,6 +256,25 @@ namespace Ixlelin.UserPanel
 		}
 
 		/// <summary>
+		/// Free search over QID02513A with the posted column and text pairs T1..T3, V1..V3; the
+		/// result grid comes back in the entity's Wxf, its rows carrying PK_DATA for PICKUP.
+		/// </summary>
+		public override void OnSearch()
+		{
+			_XEventArgs.Top = 10;
+			foreach (string cName in new string[] { "T1", "V1", "T2", "V2", "T3", "V3" })
+			{
+				_XEventArgs.Data[cName] = _UID02513AV.Posted(cName);
+			}
+			UID02513AE tUID02513AE = _UID02513AM.Search(_XEventArgs, _UID02513AV.Entity);
+			if (tUID02513AE.Exceptions.Count == 0)
+			{
+				_UID02513AV.Entity = tUID02513AE;
+			}
+			_UID02513AV.Exceptions = tUID02513AE.Exceptions;
+		}
+
+		/// <summary>
 		/// The transaction must be created and given to the model before base.Process runs any
 		/// handler, and it is always closed in finally.
 		/// </summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
@@ -18,6 +19,7 @@ namespace Ixlelin.UserPanel
 		private static readonly string[] BUTTONS = { "RETRIEVE:FIRST", "First", "RETRIEVE:PREV", "Prev", "RETRIEVE:NEXT", "Next",
 			"RETRIEVE:LAST", "Last", "RETRIEVE:CANCEL", "Cancel", "RETRIEVE:LOOKUP", "Lookup", "ADDNEW:", "Add new",
 			"UPDATE:", "Update", "DELETE:", "Delete", "DEFAULT:", "Default" };
+		private static readonly string[] COLUMNS = new[] { "" }.Concat(FIELDS.Select(c => "PARTBLM." + c)).ToArray();
 
 		public UID02513AE Entity = new UID02513AE();
 
@@ -79,13 +81,37 @@ namespace Ixlelin.UserPanel
 				objTextWriter.Write("<li>" + Encode(objLogisticException.Name + " " + objLogisticException.Logistic + " " + objLogisticException.Refx) + "</li>");
 			}
 			objTextWriter.Write("</ul><p><label>Lookup <input name=\"ZZLookup\" value=\"" + Encode(ZZLookup) + "\"></label> ");
-			Select(objTextWriter, "ZZWebOption", ZZWebOption, new[] { "" }.Concat(FIELDS.Select(c => "PARTBLM." + c)).Concat(new[] { "ZZLOOKUP_ANY_COLUMN" }).ToArray());
+			Select(objTextWriter, "ZZWebOption", ZZWebOption, COLUMNS.Concat(new[] { "ZZLOOKUP_ANY_COLUMN" }).ToArray());
 			objTextWriter.Write("</p><p>");
+			for (int n = 1; n <= 3; n++)
+			{
+				Select(objTextWriter, "T" + n, Posted("T" + n), COLUMNS);
+				objTextWriter.Write(" <input name=\"V" + n + "\" value=\"" + Encode(Posted("V" + n)) + "\"> ");
+			}
+			objTextWriter.Write("<button name=\"ZZEventArgs\" value=\"SEARCH:\">Search</button></p><p>");
 			for (int i = 0; i < BUTTONS.Length; i += 2)
 			{
 				objTextWriter.Write("<button name=\"ZZEventArgs\" value=\"" + BUTTONS[i] + "\">" + BUTTONS[i + 1] + "</button> ");
 			}
-			objTextWriter.Write("</p></form></body></html>");
+			objTextWriter.Write("</p></form><table><tr>");
+			foreach (AttributeMapping oColumn in Entity.Wxf.Columns)
+			{
+				objTextWriter.Write("<th>" + Encode(oColumn.Name) + "</th>");
+			}
+			foreach (Dictionary<string, object> oRow in Entity.Wxf.Rows)
+			{
+				objTextWriter.Write("</tr><tr>");
+				foreach (AttributeMapping oColumn in Entity.Wxf.Columns)
+				{
+					objTextWriter.Write("<td>" + Encode(oRow[oColumn.Name]) + "</td>");
+				}
+				objTextWriter.Write("<td><form method=\"post\" action=\"UID02513A.aspx\">");
+				Hidden(objTextWriter, "DbName", DbName);
+				Hidden(objTextWriter, "ZZLOGON_ID", ZZLOGON_ID);
+				Hidden(objTextWriter, "ZZEventOpts", (string)oRow["PK_DATA"]);
+				objTextWriter.Write("<button name=\"ZZEventArgs\" value=\"RETRIEVE:PICKUP\">Pick</button></form></td>");
+			}
+			objTextWriter.Write("</tr></table></body></html>");
 		}
 		#endregion
 	}

@@ -12,7 +12,7 @@ namespace Ixlelin.Framework.UI
 {
 	/// <summary>
 	/// The host calls OnInit, Process and Render. Process dispatches ZZEventArgs "ACTION:CODE":
-	/// RETRIEVE, ADDNEW, UPDATE, DELETE, DEFAULT, any other action to OnUserDef; none opens the screen.
+	/// RETRIEVE, ADDNEW, UPDATE, DELETE, DEFAULT, SEARCH, any other action to OnUserDef; none opens the screen.
 	/// </summary>
 	public class BaseAction : IHttpHandler, IRequiresSessionState
 	{
@@ -41,6 +41,7 @@ namespace Ixlelin.Framework.UI
 		public virtual void OnDelete() { }
 		public virtual void OnDefault() { }
 		public virtual void OnUserDef(string cAction_Code, string cDefined_Code) { }
+		public virtual void OnSearch() { }
 
 		public virtual void Process()
 		{
@@ -53,6 +54,7 @@ namespace Ixlelin.Framework.UI
 				case "UPDATE": OnUpdate(); break;
 				case "DELETE": OnDelete(); break;
 				case "DEFAULT": OnDefault(); break;
+				case "SEARCH": OnSearch(); break;
 				default: OnUserDef(oEvent[0], oEvent[1]); break;
 			}
 		}

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Web;
 using System.Web.SessionState;
@@ -226,6 +227,34 @@ namespace Tests
 			Add("B2");
 			Assert.Equal("B2", Shown(Post("ZZEventArgs=RETRIEVE:FIRST")));
 			Assert.Contains("DataBOF", Post("ZZEventArgs=RETRIEVE:PREV&ITEM_NO=B2"));
+		}
+
+		private static string Found(string cHtml)
+		{
+			return string.Join(",", Regex.Matches(cHtml, "<tr><td>([^<]*)</td>").Cast<Match>().Select(o => o.Groups[1].Value).OrderBy(c => c));
+		}
+
+		[Fact]
+		public void SearchKeepsRowsMatchingEveryFilledPair()
+		{
+			Add("A1", "A2", "B1");
+			Assert.Equal("A1,A2", Found(Post("ZZEventArgs=SEARCH:&T1=PARTBLM.ITEM_NAME01&V1=nameA&T2=PARTBLM.CAT_CODE")));
+			Assert.Equal("A1", Found(Post("ZZEventArgs=SEARCH:&T1=PARTBLM.ITEM_NAME01&V1=nameA&T3=PARTBLM.ITEM_NO&V3=1")));
+			Sql("INSERT INTO PARTBLM (ITEM_NO) SELECT 'I' || g FROM generate_series(10, 20) g");
+			Assert.Equal(10, Found(Post("ZZEventArgs=SEARCH:")).Split(',').Length);
+			Assert.Contains("NotAccessRight", Post("ZZEventArgs=SEARCH:", "GUEST"));
+		}
+
+		[Fact]
+		public void PickShowsTheRowsItemAndNextGoesOn()
+		{
+			Add("A1", "B2", "C3");
+			string cHtml = Post("ZZEventArgs=SEARCH:&T1=PARTBLM.ITEM_NO&V1=B");
+			string cPK_DATA = Field(cHtml, "ZZEventOpts");
+			Assert.Equal(System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("ITEM_NO=B2")), cPK_DATA);
+			cHtml = Post("ZZEventArgs=RETRIEVE:PICKUP&ZZEventOpts=" + HttpUtility.UrlEncode(cPK_DATA));
+			Assert.Equal("B2", Shown(cHtml));
+			Assert.Equal("C3", Shown(Post("ZZEventArgs=RETRIEVE:NEXT&ITEM_NO=" + Shown(cHtml))));
 		}
 	}
 }
