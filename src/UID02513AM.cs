@@ -142,7 +142,7 @@ namespace Ixlelin.UserPanel
 			_Query.Make();
 			QueryRows rows = new QueryRows(Trans);
 			rows.CommandText = _Query.SQLStatement;
-			rows.Top = 10;
+			rows.Top = objEventArgs.Top + 1;
 			rows.Open();
 
 			Wxf oWxf = new Wxf();
@@ -404,8 +404,9 @@ namespace Ixlelin.UserPanel
 
 		#region AddNew
 		/// <summary>
-		/// Inserts a new item. It fails with DataExist when ITEM_NO is already stored, and the
-		/// security codes are stamped from the current user's data rights.
+		/// Inserts a new item. It fails with DataMiss when ITEM_NO is blank and with DataExist when
+		/// it is already stored, and the security codes are stamped from the current user's data
+		/// rights.
 		/// </summary>
 		public UID02513AE AddNew(UID02513AE _Entity)
 		{
@@ -418,6 +419,10 @@ namespace Ixlelin.UserPanel
 			// Verify
 			_Entity.ATVT_CODE = "ADDNEW";
 			_Entity = Verify(_Entity);
+			if (_Entity.ITEM_NO == "")
+			{
+				_Entity.Exceptions.Add(new LogisticException("ITEM_NO", "DataMiss", ""));
+			}
 			if (_Entity.Exceptions.Count > 0)
 			{
 				return _Entity;

@@ -292,7 +292,7 @@ namespace Ixlelin.UserPanel
 			}
 			catch (LogisticException zex)
 			{
-				// Business errors are shown on the view; other exceptions are only logged.
+				// Business errors are shown on the view as they are; other exceptions as SystemError.
 				_UID02513AV.Exceptions.Add(zex);
 				ZZTrace.Error(ZFILE_NAME, zex);
 				try
@@ -308,20 +308,22 @@ namespace Ixlelin.UserPanel
 			}
 			catch (Exception ex)
 			{
+				_UID02513AV.Exceptions.Add(new LogisticException("UID02513A", "SystemError", ex.Message));
 				ZZTrace.Error(ZFILE_NAME, ex);
 				try
 				{
 					Trans.RollBack();
 				}
-				catch (Exception)
+				catch (Exception logoex)
 				{
+					ZZTrace.Error(ZFILE_NAME, logoex);
 				}
 			}
 			finally
 			{
 				// Close runs even after a commit, so every request opens and releases its own
 				// context.
-				Trans.Close();
+				if (Trans != null) Trans.Close();
 				ZZTrace.Debug(ZFILE_NAME,"Finally");
 			}
 		}

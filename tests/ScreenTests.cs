@@ -41,11 +41,11 @@ namespace Tests
 			finally { oContext.Close(); }
 		}
 
-		private string Post(string cQuery, string cUser = "ADMIN")
+		private string Post(string cQuery, string cUser = "ADMIN", string cDbName = "PARTTEST")
 		{
 			StringWriter oWriter = new StringWriter();
 			HttpContext oContext = new HttpContext(new HttpRequest("", "http://127.0.0.1/UID02513A.aspx",
-				"DbName=PARTTEST&ZZLOGON_ID=" + cUser + "&" + cQuery), new HttpResponse(oWriter));
+				"DbName=" + cDbName + "&ZZLOGON_ID=" + cUser + "&" + cQuery), new HttpResponse(oWriter));
 			SessionStateUtility.AddHttpSessionStateToContext(oContext, _Session);
 			new UID02513AUI().ProcessRequest(oContext);
 			return oWriter.ToString();
@@ -75,6 +75,7 @@ namespace Tests
 			Add("B2", "A1");
 			_Session = NewSession();
 			Assert.Equal("A1", Shown(Post("")));
+			Assert.Contains("SystemError", Post("", "ADMIN", "NOSUCHDB"));
 		}
 
 		[Fact]
@@ -156,6 +157,7 @@ namespace Tests
 			Assert.Equal("two|S1|7", Sql("SELECT ITEM_NAME02 || '|' || ZSECURITY_CODE1 || '|' || ZSECURITY_RIGHT FROM PARTBLM"));
 			Assert.Contains("DataExist", Post("ZZEventArgs=ADDNEW:&ITEM_NO=A1&ITEM_NAME02=other"));
 			Assert.Equal("two", Sql("SELECT ITEM_NAME02 FROM PARTBLM"));
+			Assert.Contains("DataMiss", Post("ZZEventArgs=ADDNEW:&ITEM_NO=%20"));
 		}
 
 		[Fact]
@@ -241,7 +243,7 @@ namespace Tests
 			Assert.Equal("A1,A2", Found(Post("ZZEventArgs=SEARCH:&T1=PARTBLM.ITEM_NAME01&V1=nameA&T2=PARTBLM.CAT_CODE")));
 			Assert.Equal("A1", Found(Post("ZZEventArgs=SEARCH:&T1=PARTBLM.ITEM_NAME01&V1=nameA&T3=PARTBLM.ITEM_NO&V3=1")));
 			Sql("INSERT INTO PARTBLM (ITEM_NO) SELECT 'I' || g FROM generate_series(10, 20) g");
-			Assert.Equal(10, Found(Post("ZZEventArgs=SEARCH:")).Split(',').Length);
+			Assert.Equal(11, Found(Post("ZZEventArgs=SEARCH:")).Split(',').Length);
 			Assert.Contains("NotAccessRight", Post("ZZEventArgs=SEARCH:", "GUEST"));
 		}
 
