@@ -142,7 +142,7 @@ namespace Ixlelin.UserPanel
 			_Query.Make();
 			QueryRows rows = new QueryRows(Trans);
 			rows.CommandText = _Query.SQLStatement;
-			rows.Top = objEventArgs.Top + 1;
+			rows.Top = oZZSQLStatement.Restrict;
 			rows.Open();
 
 			Wxf oWxf = new Wxf();
