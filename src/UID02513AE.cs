@@ -10,7 +10,6 @@ public class UID02513AE : EntityObject {
 	//ZZPX_COMMON_COLUMNS - Common columns create automatically
 	//ZZPX_m[Objectname] - Mcolumn create automatically
 	//ZZPX_d[Objectname] - Dcolumn create automatically
-	//--------------------------------25
 
 	//Records
 	[AttributeMapping(TableName="PARTBLM", ColumnName="ITEM_NO")]
@@ -28,7 +27,6 @@ public class UID02513AE : EntityObject {
 	/// </summary>
 	private string _ITEM_NO = "";
 	
-	//--------------------------------30
 	[AttributeMapping(TableName="PARTBLM", ColumnName="ITEM_ABBR_NAME")]
 	public string ITEM_ABBR_NAME { // Columns 品番略称
 		get {
@@ -40,7 +38,6 @@ public class UID02513AE : EntityObject {
 	}
 	private string _ITEM_ABBR_NAME = "";
 	
-	//--------------------------------35
 	[AttributeMapping(TableName="PARTBLM", ColumnName="ITEM_NAME01")]
 	public string ITEM_NAME01 { // Columns 品番名称１
 		get {
@@ -52,7 +49,6 @@ public class UID02513AE : EntityObject {
 	}
 	private string _ITEM_NAME01 = "";
 	
-	//--------------------------------45
 	[AttributeMapping(TableName="PARTBLM", ColumnName="ITEM_NAME02")]
 	public string ITEM_NAME02 { // Columns 品番名称２
 		get {
@@ -64,7 +60,6 @@ public class UID02513AE : EntityObject {
 	}
 	private string _ITEM_NAME02 = "";
 	
-	//--------------------------------65
 	[AttributeMapping(TableName="PARTBLM", ColumnName="ITEM_TP_CODE")]
 	public string ITEM_TP_CODE { // Columns 商品種別
 		get {
@@ -76,7 +71,6 @@ public class UID02513AE : EntityObject {
 	}
 	private string _ITEM_TP_CODE = "";
 	
-	//--------------------------------80
 	[AttributeMapping(TableName="PARTBLM", ColumnName="CLASS_CODE")]
 	public string CLASS_CODE { // Columns 商品階層
 		get {
@@ -88,7 +82,6 @@ public class UID02513AE : EntityObject {
 	}
 	private string _CLASS_CODE = "";
 	
-	//--------------------------------85
 	[AttributeMapping(TableName="PARTBLM", ColumnName="CAT_CODE")]
 	public string CAT_CODE { // Columns カテゴリ
 		get {
@@ -100,12 +93,10 @@ public class UID02513AE : EntityObject {
 	}
 	private string _CAT_CODE = "";
 	
-	//--------------------------------100
 
 
 	//For WebLookup or Dialog 
 	public List<LogisticException> Exceptions = new List<LogisticException>();
-	//--------------------------------105
 
 	//ZZPX_COMMON_COLUMNS
 	public string DATA_STATUS_CODE {
@@ -121,7 +112,6 @@ public class UID02513AE : EntityObject {
 	/// "Verified".
 	/// </summary>
 	private string _DATA_STATUS_CODE = "Unproven";
-	//--------------------------------110
 	
 	public string DATA_ATVT_CODE {
 		get {
@@ -132,7 +122,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _DATA_ATVT_CODE = "";
-	//--------------------------------115
 	
 	public string ATVT_CODE {
 		get {
@@ -143,7 +132,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _ATVT_CODE = "";
-	//--------------------------------120
 	
 	public string P_DATA {
 		get {
@@ -154,7 +142,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _P_DATA = "";
-	//--------------------------------125	
 
 	public Wxf Wxf {
 		get {
@@ -165,7 +152,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private Wxf _Wxf = new Wxf();
-	//--------------------------------130	
 
 	public string PK_DATA {
 		get {
@@ -174,7 +160,6 @@ public class UID02513AE : EntityObject {
 			return ZZGeneral.Base64Encoder("ITEM_NO="+ITEM_NO);
 		}
 	}
-	//--------------------------------135
 	
 	public string USECURITY_CODE1 {
 		get {
@@ -185,7 +170,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE1 = "";
-	//--------------------------------140	
 	
 	public string USECURITY_CODE2 {
 		get {
@@ -196,7 +180,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE2 = "";
-	//--------------------------------145
 	
 	public string USECURITY_CODE3 {
 		get {
@@ -207,7 +190,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE3 = "";
-	//--------------------------------150	
 	
 	public string USECURITY_CODE4 {
 		get {
@@ -218,7 +200,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE4 = "";
-	//--------------------------------155
 	
 	public string USECURITY_CODE5 {
 		get {
@@ -229,7 +210,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE5 = "";
-	//--------------------------------160
 	
 	public string USECURITY_CODE6 {
 		get {
@@ -240,7 +220,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _USECURITY_CODE6 = "";
-	//--------------------------------165	
 
 	public int USECURITY_RIGHT {
 		get {
@@ -254,7 +233,6 @@ public class UID02513AE : EntityObject {
 	/// Starts at 50 before anything sets it.
 	/// </summary>
 	private int _USECURITY_RIGHT = 50;
-	//--------------------------------170
 
 	public string UZADD_DATE {
 		get {
@@ -268,7 +246,6 @@ public class UID02513AE : EntityObject {
 	/// Audit columns are kept as strings and start empty.
 	/// </summary>
 	private string _UZADD_DATE = "";
-	//--------------------------------175
 	
 	public string UZADD_USER {
 		get {
@@ -279,7 +256,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _UZADD_USER = "";
-	//--------------------------------180
 
 
 	public string UZCHG_DATE {
@@ -291,7 +267,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _UZCHG_DATE = "";
-	//--------------------------------185
 	
 	public string UZCHG_USER {
 		get {
@@ -302,8 +277,6 @@ public class UID02513AE : EntityObject {
 		}
 	}
 	private string _UZCHG_USER = "";
-	//--------------------------------190
 }
 
-	//--------------------------------995
 }
