@@ -1,16 +1,10 @@
 using System;
 using System.Web;
 using System.Web.UI;
-using IxlelinWeb = Ixlelin.Framework.UI.WebLookup;
 using Ixlelin.Framework.Business;
 using Ixlelin.Framework.UI;
 using Ixlelin.Framework.Util;
 using Dot.StreamObject;
-
-using Objstream = System.IO.MemoryStream;
-using Objencoding = System.Text.Encoding;
-using Objchartset = System.Text.Encoding;
-
 
 namespace Ixlelin.UserPanel
 {
@@ -20,7 +14,6 @@ namespace Ixlelin.UserPanel
 	/// </summary>
 	public class UID02513AUI : BaseAction
 	{
-		//[=== UID02513A / UID02513AUI.cs ===]
 		private const string ZFILE_NAME = "UID02513AC" ;
 		private Ixlelin.Framework.Business.XEventArgs _XEventArgs = new Ixlelin.Framework.Business.XEventArgs();
 		private UID02513AM _UID02513AM = new UID02513AM();
@@ -301,9 +294,9 @@ namespace Ixlelin.UserPanel
 					// Close in finally still go ahead.
 					Trans.RollBack();
 				}
-				catch (Exception logoex)
+				catch (Exception rollbackex)
 				{
-					ZZTrace.Error(ZFILE_NAME, logoex);
+					ZZTrace.Error(ZFILE_NAME, rollbackex);
 				}
 			}
 			catch (Exception ex)
@@ -314,9 +307,9 @@ namespace Ixlelin.UserPanel
 				{
 					Trans.RollBack();
 				}
-				catch (Exception logoex)
+				catch (Exception rollbackex)
 				{
-					ZZTrace.Error(ZFILE_NAME, logoex);
+					ZZTrace.Error(ZFILE_NAME, rollbackex);
 				}
 			}
 			finally
@@ -336,7 +329,6 @@ namespace Ixlelin.UserPanel
 		public override void OnInit(HttpContext objHttpContext)
 		{
 			_UID02513AV.OnInit(objHttpContext);
-			DbName = _UID02513AV.DbName;
 			DbName = _UID02513AV.DbName;
 			ZZEventArgs = _UID02513AV.ZZEventArgs;
 			ZZVIEW_STATUS_CODE = _UID02513AV.ZZVIEW_STATUS_CODE;
