@@ -151,8 +151,7 @@ namespace Ixlelin.UserPanel
 			// order of the result columns read by index below.
 			foreach (AttributeMapping o in _Query.AttributeMappings)
 			{
-				AttributeMapping p = o;
-				oWxf.XDeclare(p);
+				oWxf.XDeclare(o);
 			}
 			oWxf.XDeclareFinal();
 
@@ -166,19 +165,18 @@ namespace Ixlelin.UserPanel
 				int nCounter = 0;
 				foreach (AttributeMapping o in _Query.AttributeMappings)
 				{
-					AttributeMapping p = o;
 					// Reads by position, so the nth mapping must match the nth column of the
 					// generated SQL.
 					Object _Value = rows[nCounter];
-					oWxf[p.Name] = _Value;
-					oZZCOLUMN.getDefault(p.TableName, p.ColumnName);
+					oWxf[o.Name] = _Value;
+					oZZCOLUMN.getDefault(o.TableName, o.ColumnName);
 					if (oZZCOLUMN.PK_COLUMN_BIT)
 					{
 						// Each key part is Base64 encoded and the parts are joined with "|". For a
 						// single key column ITEM_NO with value A1, PK_DATA is the Base64 of
 						// "ITEM_NO=A1".
 						if (_PKey != "") _PKey += "|";
-						_PKey += ZZGeneral.Base64Encoder(p.ColumnName + "=" + _Value);
+						_PKey += ZZGeneral.Base64Encoder(o.ColumnName + "=" + _Value);
 					}
 					nCounter++;
 				}
@@ -377,7 +375,7 @@ namespace Ixlelin.UserPanel
 			}
 			else
 			{
-				PARTBLMEntity _PARTBLMEntity1 = (PARTBLMEntity)oResult[0];
+				PARTBLMEntity _PARTBLMEntity1 = oResult[0];
 				ZZTrace.IXLELIN_DEBUG_LOG = true;
 				_Entity.ITEM_NO = _PARTBLMEntity1.ITEM_NO;
 				_Entity.ITEM_ABBR_NAME = _PARTBLMEntity1.ITEM_ABBR_NAME;
@@ -440,10 +438,8 @@ namespace Ixlelin.UserPanel
 			Trans.RetrieveEntity(objPARTBLMEntity);
 			if (objPARTBLMEntity.Verified)
 			{
-				{
-					_Entity.Exceptions.Add(new LogisticException("ITEM_NO", "DataExist", _Entity.ITEM_NO));
-					return _Entity;
-				}
+				_Entity.Exceptions.Add(new LogisticException("ITEM_NO", "DataExist", _Entity.ITEM_NO));
+				return _Entity;
 			}
 			objPARTBLMEntity.ZADD_DATE = System.DateTime.Now;
 			objPARTBLMEntity.ZADD_USER = ZZLOGON_ID;
